@@ -50,6 +50,7 @@ public class vgSpeechDatabaseRequest
             var body = Encoding.UTF8.GetBytes( json );
             stream.Write( body, 0, body.Length );
             stream.Close();
+            DoWithResponse( request, response => {} );
         }, null );
     }
 
@@ -71,6 +72,7 @@ public class vgSpeechDatabaseRequest
             var body = Encoding.UTF8.GetBytes( json );
             stream.Write( body, 0, body.Length );
             stream.Close();
+            DoWithResponse( request, response => {} );
         }, null );
     }
 
@@ -82,7 +84,7 @@ public class vgSpeechDatabaseRequest
 	
 	public void UpdateSpeechInEditor()
 	{
-		vgSpeechDatabaseRequestHandler.Instance.UpdateSpeechData( speech );
+		speech.Save();
 	}
 
     public string ToJSON()

@@ -181,6 +181,7 @@ public class vgSpeechDatabaseRequestHandler
 			var body = System.Text.Encoding.UTF8.GetBytes(metricsData ?? "");
 			stream.Write(body, 0, body.Length);
 			stream.Close();
+			vgSpeechDatabaseRequest.DoWithResponse( request, response => {} );
 		}, null );
 
 		vgDebug.LogFormat( "Uploaded metric data to server from {0}", Time.realtimeSinceStartup );

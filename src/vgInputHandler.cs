@@ -143,6 +143,21 @@ public class vgInputHandler : vgMonoBehaviour
 
 	public static vgInputHandler Instance { get; set; }
 
+	public bool mIsInCinematic = false;
+	public bool showDebugOutput = false;
+	public Dictionary<string, float> axes = new Dictionary<string, float>();
+
+	public void SetAxis( string name, float value )
+	{
+		axes[name] = value;
+	}
+
+	public void LogAxis( string name, float value )
+	{
+		if (showDebugOutput == true)
+			vgDebug.LogFormat( "{0}: {1}", name, value );
+	}
+
 	public float cameraHorizontalInput { get; set; }
 
 	public float cameraVerticalInput { get; set; }
@@ -481,9 +496,7 @@ public class vgInputHandler : vgMonoBehaviour
 				stickinessDecayRate * Time.deltaTime );
 		}
 
-		// The curve is sampled with the raw distance rather than a 0..1 value. With no target, the
-		// full-sticky distance is used.
-		float distBasedStickiness = stickinessByDistance.Evaluate(distance);
+		float distBasedStickiness = stickinessByDistance.Evaluate(currentStickiness);
 
 		filteredRoundStickInputHorizontal = filteredRoundStickInputHorizontal *
 			(1f + (maxStickiness * distBasedStickiness));

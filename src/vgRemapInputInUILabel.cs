@@ -22,6 +22,7 @@ public class vgRemapInputInUILabel : vgMonoBehaviour
 
 	public void Awake()
 	{
+		FindTextElement();
 		RegisterForNotifications();
 
 		// With detectChange off and a baseString set in the inspector, that string is the source;
@@ -139,7 +140,7 @@ public class vgRemapInputInUILabel : vgMonoBehaviour
 		string remapped = vgInputStringRemapper.ConvertStringWithInputRemap(baseString);
 
 		//If keyboard, show the key backing image
-		if (InputManager.ControllerSwap.IsCurrentControllerJoystick())
+		if (vgPlayerInput.Instance.currentInputDevice != InputDevice.Keyboard)
 			keyBackingImage.enabled = false;
 		else
 		{

@@ -85,7 +85,7 @@ public class vgSaveLoadMenuController : vgMonoBehaviour
 		}
 
 		// Player input stays off while the menu is open and is turned back on in OnDisable.
-		vgPlayerInputManager.Instance.DisableInput();
+		vgInputManager.GameInputManager.DisableInput();
 		RegisterInput();
 
 		if(vgEventSystemHandler.Instance.inSaveGameScreen)
@@ -96,7 +96,7 @@ public class vgSaveLoadMenuController : vgMonoBehaviour
 
 	public void OnDisable()
 	{
-		vgPlayerInputManager.Instance.EnableInput();
+		vgInputManager.GameInputManager.EnableInput();
 		UnregisterInput();
 	}
 

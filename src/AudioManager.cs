@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+public class AudioManager : vgMonoBehaviour
+{
+	public static AudioManager main;
+
+	public List<string> snapshots = new List<string>() { "Default" };
+
+	void Awake()
+	{
+		main = this;
+	}
+
+	void OnDestroy()
+	{
+		if (main == this)
+			main = null;
+	}
+
+	public void ExitCurrentSnapshot(float fadeTime)
+	{
+		if (snapshots.Count > 1)
+			snapshots.RemoveAt(snapshots.Count - 1);
+	}
+}

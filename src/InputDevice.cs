@@ -1,0 +1,6 @@
+public enum InputDevice
+{
+	Keyboard,
+	ControllerWarrior,
+	ControllerMage
+}

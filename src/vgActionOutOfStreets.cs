@@ -1,0 +1,4 @@
+public class vgActionOutOfStreets
+{
+	public static int ContinueFromPause;
+}

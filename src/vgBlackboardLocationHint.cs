@@ -1,0 +1,7 @@
+[System.Serializable]
+public class vgBlackboardLocationHint
+{
+	public string stringToSet;
+	public string requiredTag;
+	public bool checkOnExit;
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+public class vgMissionManager : vgMonoBehaviour
+{
+	public static vgMissionManager Instance;
+
+	public vgMission currentMission;
+	public bool autoSaveGameOnMissionTransition;
+	public string cachedCollectableState;
+
+	public List<vgMission> missions
+	{
+		get { return vgGameManager.Instance.missions; }
+	}
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (Instance == this)
+			Instance = null;
+	}
+}

@@ -1,0 +1,7 @@
+public static class vgPlayMakerUtils
+{
+	public static void SendEvent(PlayMakerFSM fsm, string eventName)
+	{
+		fsm.SendEvent(eventName);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class vgPlayerTargeting : vgMonoBehaviour
+{
+	public Transform bestTarget;
+
+	public void Start()
+	{
+		vgInputHandler.Instance.targeting = this;
+	}
+}

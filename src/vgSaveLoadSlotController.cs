@@ -1,0 +1,5 @@
+public class vgSaveLoadSlotController : vgMonoBehaviour
+{
+	public vgSaveGameHandle saveHandle;
+	public vgSaveLoadMenuController saveLoadController;
+}

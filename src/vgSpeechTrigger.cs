@@ -1,0 +1,5 @@
+public class vgSpeechTrigger : vgMonoBehaviour
+{
+	public bool OneShot;
+	public vgSpeechInstance speech = new vgSpeechInstance();
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class vgTime
+{
+	public static float deltaTime
+	{
+		get { return Time.deltaTime; }
+	}
+}
