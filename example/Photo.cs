@@ -4,33 +4,25 @@ public static partial class Scene
 {
 	public static vgPhotoUploader BuildPhotoUploader(string email, int photos)
 	{
-		var uploader = new GameObject("PhotoUploader").AddComponent<vgPhotoUploader>();
-		uploader.photoScreenEmailValue = email;
+		var u = new GameObject("PhotoUploader").AddComponent<vgPhotoUploader>();
+		u.photoScreenEmailValue = email;
 		for (int i = 0; i < photos; i++)
-			uploader.queuedPhotoUploads.Add(new byte[] { 0xFF, 0xD8, (byte)i, 0xFF, 0xD9 });
-		return uploader;
+			u.queuedPhotoUploads.Add(new[] { (byte)i });
+		return u;
 	}
 
-	public static string CreateRoll(vgPhotoUploader uploader, string email)
+	public static string PhotoEvent(System.Action start)
 	{
 		string got = null;
-		vgPhotoUploader.PhotoRollCreated seen = (ok, error, id) => got = ok + " " + error + " " + id;
-		vgPhotoUploader.OnPhotoRollCreated += seen;
-		uploader.CreatePhotoRoll(email);
+		vgPhotoUploader.PhotoRollCreated created = (ok, error, id) => got = ok + " " + error + " " + id;
+		vgPhotoUploader.PhotosUploaded uploaded = (ok, error) => got = ok + " " + error;
+		vgPhotoUploader.OnPhotoRollCreated += created;
+		vgPhotoUploader.OnPhotosUploaded += uploaded;
+		start();
 		Program.RunUntil(() => got != null);
-		vgPhotoUploader.OnPhotoRollCreated -= seen;
+		vgPhotoUploader.OnPhotoRollCreated -= created;
+		vgPhotoUploader.OnPhotosUploaded -= uploaded;
 		return got;
-	}
-
-	public static string Upload(vgPhotoUploader uploader)
-	{
-		string got = null;
-		vgPhotoUploader.PhotosUploaded seen = (ok, error) => got = ok + " " + error;
-		vgPhotoUploader.OnPhotosUploaded += seen;
-		uploader.UploadPhotos();
-		Program.RunUntil(() => got != null);
-		vgPhotoUploader.OnPhotosUploaded -= seen;
-		return got + " progress " + uploader.GetUploadProgress() + " complete " + uploader.IsUploadComplete();
 	}
 }
 
@@ -39,11 +31,11 @@ public static partial class Program
 	public static void PhotoJob()
 	{
 		EngineLoop.Reset();
-		var uploader = Scene.BuildPhotoUploader("someone@example.com", 2);
-		var roll = Scene.CreateRoll(uploader, "someone@example.com");
+		var u = Scene.BuildPhotoUploader("someone@example.com", 2);
+		var roll = Scene.PhotoEvent(() => u.CreatePhotoRoll("someone@example.com"));
 		Say("photo roll created: " + roll);
-		uploader.photoRollId = roll.Split(' ')[2];
-		Say("photos uploaded: " + Scene.Upload(uploader));
-		Say("photo roll, empty email: " + Scene.CreateRoll(uploader, ""));
+		u.photoRollId = roll.Split(' ')[2];
+		Say("photos uploaded: " + Scene.PhotoEvent(u.UploadPhotos) + ", progress " + u.GetUploadProgress() + ", complete " + u.IsUploadComplete());
+		Say("photo roll, empty email: " + Scene.PhotoEvent(() => u.CreatePhotoRoll("")));
 	}
 }

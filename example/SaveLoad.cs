@@ -9,12 +9,10 @@ public static partial class Scene
 	public static vgSaveLoadMenuController BuildSaveLoadMenu()
 	{
 		BuildInput();
-		var game = new GameObject("Game", typeof(vgSaveManager), typeof(vgMissionManager), typeof(vgSceneManager), typeof(ScreenFader), typeof(AudioManager), typeof(vgEventSystemHandler), typeof(EventSystem));
-		var gm = game.AddComponent<vgGameManager>();
+		var gm = new GameObject("Game", typeof(vgSaveManager), typeof(vgMissionManager), typeof(vgSceneManager), typeof(ScreenFader), typeof(AudioManager), typeof(vgEventSystemHandler), typeof(EventSystem)).AddComponent<vgGameManager>();
 		gm.missions = Resources.LoadAll<vgMission>("Missions").OrderBy(x => x.name).ToList();
-		gm.gameplayManager = game.AddComponent<vgGameplayManager>();
-		gm.currentMission = gm.gameplayManager.currentMission = gm.missions[0];
-		new GameObject("CoopLobbySpawn").transform.position = new Vector3(5, 0, 7);
+		(gm.gameplayManager = gm.gameObject.AddComponent<vgGameplayManager>()).currentMission = gm.missions[0];
+		new GameObject("CoopLobbySpawn").transform.position = Vector3.one;
 		var canvas = new GameObject("PauseMenu");
 		canvas.AddComponent<vgMenuController>().listHeader = Child(canvas, "ListHeader").AddComponent<Button>();
 		var root = Child(canvas, "SaveLoadMenu");
@@ -26,53 +24,55 @@ public static partial class Scene
 		m.NewCommentaryHeader = Child(root, "Commentary");
 		m.NewFreeRoamHeader = Child(root, "FreeRoam");
 		m.selectionGroup = (m.saveListParent = Child(root, "List")).AddComponent<vgActiveSelectionGroup>();
-		(m.saveSlotPrefab = Child(root, "Slot", typeof(vgSaveLoadSlotController), typeof(Button), typeof(CanvasGroup))).SetActive(false);
-		m.newSlotPrefab = Object.Instantiate(m.saveSlotPrefab);
+		(m.newSlotPrefab = m.saveSlotPrefab = Child(root, "Slot", typeof(vgSaveLoadSlotController), typeof(Button), typeof(CanvasGroup))).SetActive(false);
 		(m.loadConfirmRoot = Child(root, "Confirm")).SetActive(false);
 		Child(Child(m.loadConfirmRoot, "Panel"), "Yes", typeof(Button));
 		return m;
 	}
 
-	static GameObject Child(GameObject parent, string name, params System.Type[] types)
+	static GameObject Child(GameObject parent, string name, params System.Type[] t)
 	{
-		var go = new GameObject(name, types);
-		go.transform.SetParent(parent.transform, false);
+		var go = new GameObject(name, t);
+		go.transform.parent = parent.transform;
 		return go;
 	}
+
+	public static void OpenSaveLoadMenu(vgSaveLoadMenuController m) => vgEventSystemHandler.Instance.PushUICanvas(m.gameObject);
 }
 
 public static partial class Program
 {
-	static bool Saved(string id) => File.Exists(vgSaveManager.FilePath(id));
+	static bool Has(string id) => File.Exists(vgSaveManager.FilePath(id));
 
 	public static void SaveLoadJob()
 	{
 		EngineLoop.Reset();
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 		var m = Scene.BuildSaveLoadMenu();
-		foreach (var id in new[] { "s1", "s2" })
-			m.Save(new vgSaveGameHandle { id = id, saveFile = new vgSaveFile { saveId = id, missionName = "Mission" + id[1] } });
-		Say($"save: Save -> files {Saved("s1")} {Saved("s2")}");
+		var c = vgGameManager.Instance;
+		foreach (var id in new[] { "1", "2" })
+			m.Save(new vgSaveGameHandle { id = id, saveFile = new vgSaveFile { saveId = id, missionName = "Mission" + id } });
+		Say($"Save 1, 2: files {Has("1")} {Has("2")}");
 		vgEventSystemHandler.Instance.inSaveGameScreen = true;
 		vgEventSystemHandler.Instance.PushUICanvas(m.gameObject);
-		Say($"save: open -> LoadGameHeader {m.LoadGameHeader.activeSelf}, slots {m.saveSlots.Count}");
-		var s1 = m.saveSlots[0].saveHandle;
-		m.Load(s1.saveFile);
+		Say($"open: LoadGameHeader {m.LoadGameHeader.activeSelf}, {m.saveSlots.Count} slots");
+		var h = m.saveSlots[0].saveHandle;
+		m.Load(h.saveFile);
 		m.CancelLoad();
+		Say($"Load, CancelLoad: prompt {m.loadConfirmRoot.activeSelf}, {EventSystem.current.currentSelectedGameObject.name}");
 		m.ConfirmLoad();
-		Say($"save: Load, CancelLoad -> prompt {m.loadConfirmRoot.activeSelf}, {EventSystem.current.currentSelectedGameObject.name}; ConfirmLoad -> {vg.core.activeSceneName ?? "nothing"}");
-		m.Load(s1.saveFile);
+		Say($"ConfirmLoad, none pending: {c.activeSceneName ?? "no scene"}");
+		m.Load(h.saveFile);
 		m.ConfirmLoad();
-		Say($"save: Load, ConfirmLoad -> {vg.core.currentMission.name} {vg.core.activeSceneName}, fade {ScreenFader.main.targetAlpha}");
+		Say($"Load, ConfirmLoad: {c.currentMission.name} {c.activeSceneName}, fade {ScreenFader.main.targetAlpha}");
 		m.Delete(m.saveSlots[1].saveHandle);
-		Say($"save: Delete -> file {Saved("s2")}, meta {vgSaveManager.Instance.GetSaveHandle("s2") != null}");
-		m.CreateNewSave(new vgSaveGameHandle { id = "s3", mission = 1 });
-		Say($"save: new -> {vg.tools.gconsole.lines[^1]} {string.Join(" ", vgGlobals.civilianData)}");
+		Say($"Delete 2: file {Has("2")}, meta {c.metaData.saves.ContainsKey("2")}");
+		m.CreateNewSave(m.saveSlots[1].saveHandle);
+		Say($"new save: {JalneDex.vg.tools.gconsole.lines[^1]} civilians {vgGlobals.civilianData.Count}");
 		vgSceneManager.Instance.IsInFreeRoam = masterScriptTable.values["onCoopLobby"].boolValue = true;
-		m.CreateNewSave(s1);
+		m.CreateNewSave(h);
 		EngineLoop.Frame(0.02f);
-		Say($"save: coop -> {vg.core.activeSceneName}, player {vgPlayerController.Instance.transform.position}");
-		m.Copy(s1);
-		Say($"save: Copy -> source {m.copySourceHandle.id}, open {m.gameObject.activeSelf}");
+		Say($"coop lobby: {c.activeSceneName}, player {vgPlayerController.Instance.transform.position}");
+		m.Copy(h);
+		Say($"Copy 1: source {m.copySourceHandle.id}, open {m.gameObject.activeSelf}");
 	}
 }

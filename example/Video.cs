@@ -5,33 +5,32 @@ using UnityEngine.UI;
 
 public static partial class Scene
 {
-	static TextMeshProUGUI VideoText(GameObject parent, string name)
+	static TextMeshProUGUI VText(GameObject parent)
 	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
+		var go = new GameObject("Text");
+		go.transform.parent = parent.transform;
 		return go.AddComponent<TextMeshProUGUI>();
 	}
 
-	// s: width, height of each mode, the first being current
-	public static vgResolutionListController BuildResolutionMenu(params int[] s)
+	public static vgResolutionListController BuildResolutionMenu(params int[] sizes)
 	{
-		Screen.resolutions = new Resolution[s.Length / 2];
-		for (int i = 0; i < s.Length / 2; i++)
-			Screen.resolutions[i] = new Resolution { width = s[2 * i], height = s[2 * i + 1] };
-		Screen.SetResolution(s[0], s[1], true);
+		var modes = new Resolution[sizes.Length / 2];
+		for (int i = 0; i < modes.Length; i++)
+			modes[i] = new Resolution { width = sizes[2 * i], height = sizes[2 * i + 1] };
+		Screen.resolutions = modes;
+		Screen.SetResolution(sizes[0], sizes[1], true);
 		vgSettings.manager = new vgSettings();
-		BuildInput();
 		new GameObject("Events", typeof(EventSystem));
 		var hud = new GameObject("HUD", typeof(RectTransform)).AddComponent<vgHUDManager>();
 		hud.root = (RectTransform)hud.transform;
 		var t = new GameObject("Button");
 		t.SetActive(false);
 		var b = t.AddComponent<vgResolutionButton>();
-		b.widthDisplay = VideoText(t, "W");
-		b.heightDisplay = VideoText(t, "H");
-		b.aspectWidthDisplay = VideoText(t, "AW");
-		b.aspectHeightDisplay = VideoText(t, "AH");
-		b.nativeIndicator = VideoText(t, "Native").gameObject;
+		b.widthDisplay = VText(t);
+		b.heightDisplay = VText(t);
+		b.aspectWidthDisplay = VText(t);
+		b.aspectHeightDisplay = VText(t);
+		b.nativeIndicator = VText(t).gameObject;
 		var list = new GameObject("Menu").AddComponent<vgResolutionListController>();
 		list.buttonTemplate = t;
 		list.listParent = new GameObject("List");
@@ -39,7 +38,8 @@ public static partial class Scene
 		var popUp = new GameObject("PopUp", typeof(RectTransform));
 		list.popUp = popUp.AddComponent<CanvasGroup>();
 		list.defaultPopUpButton = new GameObject("Ok").AddComponent<Button>();
-		list.timerDisplay = VideoText(popUp, "Timer");
+		list.timerDisplay = VText(popUp);
+		BuildInput();
 		return list;
 	}
 
@@ -63,9 +63,8 @@ public static partial class Program
 		list.OnPopUpOk();
 		Say($"OK: {Res()}, popup {list.popUp.alpha}");
 		list.resolutionButtons[2].OnSelected();
-		var chosen = Res();
 		RunUntil(() => list.popUpTimeRemaining <= 0, 10, 0.1f);
-		Say($"choose 1280x720: {chosen}; countdown out: {Res()}");
+		Say($"choose 1280x720, countdown out: {Res()}");
 		list.ChangeFullscreen(false);
 		list.OnPopUpCancel();
 		Say($"fullscreen off, Cancel: {Res()}");
@@ -79,6 +78,6 @@ public static partial class Program
 		var b = Scene.BuildSafeZoner();
 		EngineLoop.Frame(0.02f);
 		vgSettings.manager.safeZoneScale = 0.9f;
-		Say($"safe zone 0.9: zoners {a.transform.localScale.x}, {b.transform.localScale.x}");
+		Say($"safe zone 0.9: {a.transform.localScale.x}, {b.transform.localScale.x}");
 	}
 }

@@ -63,7 +63,6 @@ public class vgLocalizedData
 		}
 
 		locData.Write(path);
-		vgDebug.LogFormat("Localization dump: {0}", path);
 		return locData;
 	}
 }

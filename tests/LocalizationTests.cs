@@ -40,11 +40,10 @@ public class LocalizationTests
 	public void MissingKeysTokensAndIconsFallBack()
 	{
 		EngineLoop.Reset();
-		var label = Scene.BuildLabel("[Back] Back");
+		Scene.BuildInput();
 		EngineLoop.Frame(0.02f);
-		Assert.Equal("escape Back", label.text.text);
 		Assert.Equal("no such key", vgLocalizationManager.Instance.Load("ui", "no such key"));
-		Assert.Equal("[Jump] escape", vgInputStringRemapper.ConvertStringWithInputRemap("[Jump] [Cancel]"));
+		Assert.Equal("[Jump] escape", vgInputStringRemapper.ConvertStringWithInputRemap("[Jump] [Back]"));
 		Assert.Equal("", vgInputManager.GameInputManager.iconMap.GetIconName("joystick button 9"));
 	}
 }

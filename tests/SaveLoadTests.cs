@@ -2,6 +2,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using vg = JalneDex.vg;
 
 public class SaveLoadTests
 {

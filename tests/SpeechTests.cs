@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Servers;
+using UnityEngine;
 using Xunit;
 
 public class SpeechTests : IDisposable

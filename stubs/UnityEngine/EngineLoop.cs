@@ -37,9 +37,11 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToArray())
-				if (g.transform.parent == null)
-					Object.DestroyImmediate(g);
+			GameObject[] roots = objects.Where(g => g.transform.parent == null).ToArray();
+			foreach (GameObject g in roots)
+				g.SetActive(false);
+			foreach (GameObject g in roots)
+				Object.DestroyImmediate(g);
 			objects.Clear();
 			coroutines.Clear();
 			Time.deltaTime = Time.time = Time.realtimeSinceStartup = 0;

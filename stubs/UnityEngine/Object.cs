@@ -33,7 +33,7 @@ namespace UnityEngine
 						Kill(c);
 				foreach (Transform child in go.transform.children.ToArray())
 					DestroyImmediate(child.gameObject);
-				go.transform.SetParent(null, false, false);
+				go.transform.SetParent(null);
 				EngineLoop.objects.Remove(go);
 				go.transform.destroyed = go.destroyed = true;
 			}
@@ -49,7 +49,8 @@ namespace UnityEngine
 					EngineLoop.Call(b, "OnDisable");
 				EngineLoop.StopCoroutines(b);
 			}
-			EngineLoop.Call(c, "OnDestroy");
+			if (c.awake == true)
+				EngineLoop.Call(c, "OnDestroy");
 			c.gameObject.components.Remove(c);
 			c.destroyed = true;
 		}
@@ -83,8 +84,7 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					f.SetValue(to, Remap(f.GetValue(from), map));
-			if (to is Behaviour b)
-				b.started = false;
+			to.awake = to.started = false;
 		}
 
 		static object Remap(object value, Dictionary<object, object> map)
@@ -157,8 +157,11 @@ namespace UnityEngine
 
 		internal static void Wake(Component c)
 		{
+			if (c.gameObject.activeInHierarchy == false)
+				return;
+			c.awake = true;
 			EngineLoop.Call(c, "Awake");
-			if (c is Behaviour b && b != null && b.enabled == true && b.gameObject.activeInHierarchy == true)
+			if (c is Behaviour b && b != null && b.enabled == true)
 				EngineLoop.Call(b, "OnEnable");
 		}
 
@@ -175,14 +178,15 @@ namespace UnityEngine
 
 		internal static void Activate(GameObject g, bool on)
 		{
-			foreach (Behaviour b in g.components.OfType<Behaviour>().ToArray())
-			{
-				if (b.enabled == false || b == null)
-					continue;
-				EngineLoop.Call(b, on ? "OnEnable" : "OnDisable");
-				if (on == false)
-					EngineLoop.StopCoroutines(b);
-			}
+			foreach (Component c in g.components.ToArray())
+				if (on == true && c.awake == false)
+					Wake(c);
+				else if (c is Behaviour b && b.enabled == true && b != null)
+				{
+					EngineLoop.Call(b, on ? "OnEnable" : "OnDisable");
+					if (on == false)
+						EngineLoop.StopCoroutines(b);
+				}
 			foreach (Transform child in g.transform.children.ToArray())
 				if (child.gameObject.active == true)
 					Activate(child.gameObject, on);
@@ -202,6 +206,8 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
+		internal bool awake;
+		internal bool started;
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
@@ -214,7 +220,6 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		bool isEnabled = true;
-		internal bool started;
 
 		public bool enabled
 		{
@@ -250,15 +255,14 @@ namespace UnityEngine
 		public Transform parent { get => parentTransform; set => SetParent(value); }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public void SetParent(Transform parent, bool worldPositionStays = true) => SetParent(parent, worldPositionStays, true);
 
-		internal void SetParent(Transform parent, bool worldPositionStays, bool notify)
+		public void SetParent(Transform parent, bool worldPositionStays = true)
 		{
 			bool before = gameObject.activeInHierarchy;
 			parentTransform?.children.Remove(this);
 			parentTransform = parent;
 			parent?.children.Add(this);
-			if (notify == true && before != gameObject.activeInHierarchy)
+			if (before != gameObject.activeInHierarchy)
 				GameObject.Activate(gameObject, before == false);
 		}
 	}

@@ -92,14 +92,7 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context = null) => Console.Error.WriteLine("[Warning] " + message);
 		public static void LogError(object message, Object context = null) => Console.Error.WriteLine("[Error] " + message);
 		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-
-		public static void LogException(Exception exception)
-		{
-			string text = "";
-			for (Exception e = exception; e != null; e = e.InnerException)
-				text += (text == "" ? "" : " ---> ") + e.GetType().Name + ": " + e.Message;
-			Console.Error.WriteLine("[Exception] " + text);
-		}
+		public static void LogException(Exception e) => Console.Error.WriteLine("[Exception] " + e.GetType().Name + ": " + e.Message + (e.InnerException == null ? "" : " ---> " + e.InnerException.Message));
 	}
 
 	public static class Input
