@@ -5,6 +5,7 @@ public static partial class Scene
 	public static vgInputManager BuildInput()
 	{
 		var go = new GameObject("Input");
+		go.SetActive(false);
 		var manager = go.AddComponent<vgInputManager>();
 		manager.layout = Resources.Load<vgControllerLayout>("ControllerLayout");
 		manager.iconMap = Resources.Load<vgButtonIconMap>("ButtonIconMap");
@@ -19,6 +20,7 @@ public static partial class Scene
 		h.maxMouseSensitivity = h.timeUntilMaxAcceleration = 1.5f;
 		h.peggedLookStickThreshold = 0.9f;
 		go.AddComponent<vgPlayerController>().holdConfirmDuration = 0.5f;
+		go.SetActive(true);
 		return manager;
 	}
 }

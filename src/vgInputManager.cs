@@ -15,17 +15,6 @@ public class vgInputManager : vgMonoBehaviour
 	public void Awake()
 	{
 		GameInputManager = this;
-	}
-
-	public void OnDestroy()
-	{
-		if (GameInputManager == this)
-			GameInputManager = null;
-	}
-
-	// The keys are built at Start, once the scene has set the layout.
-	public void Start()
-	{
 		foreach (vgKeyCodeToVirtualKey binding in layout.mapping)
 		{
 			binding.cachedIsControllerButton = System.Array.IndexOf( vgKeyCodeToVirtualKey.controllerButtonNames, binding.keyCode ) > 0;
@@ -40,6 +29,12 @@ public class vgInputManager : vgMonoBehaviour
 			foreach (string alias in binding.aliases)
 				key.AddVirtualKey( alias );
 		}
+	}
+
+	public void OnDestroy()
+	{
+		if (GameInputManager == this)
+			GameInputManager = null;
 	}
 
 	public void Update()

@@ -2,7 +2,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using vg = JalneDex.vg;
 
 public class SaveLoadTests
 {
