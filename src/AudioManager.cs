@@ -6,12 +6,12 @@ public class AudioManager : vgMonoBehaviour
 
 	public List<string> snapshots = new List<string>() { "Default" };
 
-	void Awake()
+	public void Awake()
 	{
 		main = this;
 	}
 
-	void OnDestroy()
+	public void OnDestroy()
 	{
 		if (main == this)
 			main = null;

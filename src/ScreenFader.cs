@@ -8,12 +8,12 @@ public class ScreenFader : vgMonoBehaviour
 	public float targetAlpha;
 	public float speed;
 
-	void Awake()
+	public void Awake()
 	{
 		main = this;
 	}
 
-	void OnDestroy()
+	public void OnDestroy()
 	{
 		if (main == this)
 			main = null;
@@ -25,7 +25,7 @@ public class ScreenFader : vgMonoBehaviour
 		speed = Mathf.Abs(target - alpha) / duration;
 	}
 
-	void Update()
+	public void Update()
 	{
 		float step = speed * Time.deltaTime;
 		alpha = alpha < targetAlpha ? Mathf.Min(alpha + step, targetAlpha) : Mathf.Max(alpha - step, targetAlpha);

@@ -8,12 +8,12 @@ public class vgEventSystemHandler : vgMonoBehaviour
 	public bool inSaveGameScreen;
 	public Stack<GameObject> openCanvases = new Stack<GameObject>();
 
-	void Awake()
+	public void Awake()
 	{
 		Instance = this;
 	}
 
-	void OnDestroy()
+	public void OnDestroy()
 	{
 		if (Instance == this)
 			Instance = null;

@@ -16,12 +16,12 @@ public class vgGameManager : vgMonoBehaviour
 		get { return vgSaveManager.Instance.metaData; }
 	}
 
-	void Awake()
+	public void Awake()
 	{
 		Instance = this;
 	}
 
-	void OnDestroy()
+	public void OnDestroy()
 	{
 		if (Instance == this)
 			Instance = null;

@@ -13,12 +13,12 @@ public class vgMissionManager : vgMonoBehaviour
 		get { return vgGameManager.Instance.missions; }
 	}
 
-	void Awake()
+	public void Awake()
 	{
 		Instance = this;
 	}
 
-	void OnDestroy()
+	public void OnDestroy()
 	{
 		if (Instance == this)
 			Instance = null;

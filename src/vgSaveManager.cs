@@ -28,14 +28,14 @@ public class vgSaveManager : vgMonoBehaviour
 		return Path.Combine(Application.persistentDataPath, saveId + ".sav");
 	}
 
-	void Awake()
+	public void Awake()
 	{
 		Instance = this;
 		string path = FilePath("meta");
 		metaData = File.Exists(path) ? JsonConvert.DeserializeObject<vgSaveMetaData>(File.ReadAllText(path)) : new vgSaveMetaData();
 	}
 
-	void OnDestroy()
+	public void OnDestroy()
 	{
 		if (Instance == this)
 			Instance = null;

@@ -4,12 +4,12 @@ public class vgSceneManager : vgMonoBehaviour
 
 	public bool IsInFreeRoam;
 
-	void Awake()
+	public void Awake()
 	{
 		Instance = this;
 	}
 
-	void OnDestroy()
+	public void OnDestroy()
 	{
 		if (Instance == this)
 			Instance = null;
