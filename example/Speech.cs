@@ -71,5 +71,7 @@ public static partial class Program
 		Step("get missing", null, "");
 		new vgSpeechDatabaseRequest { speech = s[0] }.DeleteSpeechInDatabase();
 		Step("request delete", "greeting", "none");
+		var fresh = new vgSpeechDatabaseRequest { speech = s[0], lastUpdatedAt = System.DateTime.UtcNow };
+		Say("speech old enough to fetch again: just fetched " + fresh.ShouldGetDataFromServer() + ", never fetched " + new vgSpeechDatabaseRequest().ShouldGetDataFromServer());
 	}
 }

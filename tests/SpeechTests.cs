@@ -71,4 +71,13 @@ public class SpeechTests : IDisposable
 		Assert.True(vgSpeechLibrary.TryToRenameSpeech("a", "b", true));
 		Assert.Same(a, Assert.Single(vgSpeechLibrary.speeches).Value);
 	}
+
+	[Fact]
+	public void DataOlderThanItsTtlIsFetchedAgain()
+	{
+		var request = new vgSpeechDatabaseRequest { lastUpdatedAt = DateTime.UtcNow };
+		Assert.False(request.ShouldGetDataFromServer());
+		request.lastUpdatedAt -= vgSpeechDatabaseRequest.ttl + TimeSpan.FromSeconds(1);
+		Assert.True(request.ShouldGetDataFromServer());
+	}
 }
