@@ -22,11 +22,10 @@ public static partial class Scene
 
 	public static vgSaveLoadMenuController BuildDumpScene()
 	{
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 		var menu = BuildSaveLoadMenu();
 		menu.saveConfirmString = "Save over this file?";
 		menu.deleteConfirmString = "Delete this file?";
-		OpenSaveLoadMenu(menu);
+		vgEventSystemHandler.Instance.PushUICanvas(menu.gameObject);
 		EngineLoop.Frame(0.02f);
 		return menu;
 	}

@@ -36,8 +36,6 @@ public static partial class Scene
 		go.transform.parent = parent.transform;
 		return go;
 	}
-
-	public static void OpenSaveLoadMenu(vgSaveLoadMenuController m) => vgEventSystemHandler.Instance.PushUICanvas(m.gameObject);
 }
 
 public static partial class Program
