@@ -48,8 +48,14 @@ public class vgSpeechDatabaseRequest
 
             var json = ToJSON();
             var body = Encoding.UTF8.GetBytes( json );
-            stream.Write( body, 0, body.Length );
-            stream.Close();
+            try
+            {
+                stream.Write( body, 0, body.Length );
+            }
+            finally
+            {
+                stream.Close();
+            }
             DoWithResponse( request, response => {} );
         }, null );
     }
@@ -70,8 +76,14 @@ public class vgSpeechDatabaseRequest
             }
             var json = ToJSON();
             var body = Encoding.UTF8.GetBytes( json );
-            stream.Write( body, 0, body.Length );
-            stream.Close();
+            try
+            {
+                stream.Write( body, 0, body.Length );
+            }
+            finally
+            {
+                stream.Close();
+            }
             DoWithResponse( request, response => {} );
         }, null );
     }

@@ -43,8 +43,14 @@ public class vgSpeechDatabaseRequestHandler
 
 			var json = request.ToJSON();
 			var body = System.Text.Encoding.UTF8.GetBytes( json );
-			stream.Write( body, 0, body.Length );
-			stream.Close();
+			try
+			{
+				stream.Write( body, 0, body.Length );
+			}
+			finally
+			{
+				stream.Close();
+			}
 
 			vgSpeechDatabaseRequest.DoWithResponse( httpWebRequest, (response) => {
 				using ( var reader = new JsonTextReader( new
@@ -89,7 +95,7 @@ public class vgSpeechDatabaseRequestHandler
 			speech = speech
 		};
 
-		var httpWebRequest = vgSpeechDatabaseRequest.BuildHttpRequest( "POST", speech.speechName );
+		var httpWebRequest = vgSpeechDatabaseRequest.BuildHttpRequest( "POST", speech.speechName + ".json" );
 
 		httpWebRequest.BeginGetRequestStream(( iar ) => {
 			Stream stream;
@@ -105,8 +111,14 @@ public class vgSpeechDatabaseRequestHandler
 			
 			var json = request.ToJSON();
 			var body = System.Text.Encoding.UTF8.GetBytes( json );
-			stream.Write( body, 0, body.Length );
-			stream.Close();
+			try
+			{
+				stream.Write( body, 0, body.Length );
+			}
+			finally
+			{
+				stream.Close();
+			}
 			
 			vgSpeechDatabaseRequest.DoWithResponse( httpWebRequest,(response) => {
 				using ( var reader = new JsonTextReader(new
@@ -179,8 +191,14 @@ public class vgSpeechDatabaseRequestHandler
 			}
 
 			var body = System.Text.Encoding.UTF8.GetBytes(metricsData ?? "");
-			stream.Write(body, 0, body.Length);
-			stream.Close();
+			try
+			{
+				stream.Write(body, 0, body.Length);
+			}
+			finally
+			{
+				stream.Close();
+			}
 			vgSpeechDatabaseRequest.DoWithResponse( request, response => {} );
 		}, null );
 
@@ -252,7 +270,7 @@ public class vgSpeechDatabaseRequestHandler
 				{
 					if( vgSpeechLibrary.speeches.TryGetValue(kvp.Key, out request.speech) == true )
 					{
-						request.SetFieldsFromResults( dict );
+						request.SetFieldsFromResults( new Dictionary<string, string> { { "Text", kvp.Value } } );
 						request.UpdateSpeechInEditor();
 
 						if ( request.lastUpdatedAt > updatedAt )

@@ -16,7 +16,7 @@ public class vgSpeechInstance
 	public void SetFieldsFromResults( Dictionary<string, string> results )
 	{
 		string text;
-		if( results.TryGetValue("Text", out text) == true || results.TryGetValue(speechName, out text) == true )
+		if( results.TryGetValue("Text", out text) == true )
 			Text = text;
 	}
 

@@ -46,6 +46,27 @@ public class SpeechTests : IDisposable
 	}
 
 	[Fact]
+	public void UpdatesAndMetricsReachServerOnceAndDownloadAllGivesEachSpeechItsOwnText()
+	{
+		EngineLoop.Reset();
+		var s = Scene.BuildSpeeches();
+		var tool = vgSpeechDatabaseRequestHandler.Init();
+		s[0].Text = "again";
+		tool.UpdateSpeechData(s[0]);
+		Assert.True(Program.RunUntil(() => Scene.Held("greeting").Contains("again")));
+		new vgSpeechDatabaseRequest { speech = s[0] }.DeleteSpeechInDatabase();
+		Assert.True(Program.RunUntil(() => Scene.Held("greeting") == "none"));
+		Assert.False(Program.RunUntil(() => Scene.Held("greeting") != "none", 0.5f));
+		new vgSpeechDatabaseRequest { speech = s[0], Recorded = true }.UpdateSpeechInDatabase();
+		Assert.True(Program.RunUntil(() => Scene.Held("greeting").Contains("\"Recorded\":\"true\"")));
+		tool.PushMetricsToServer("player1", "{\"Jumps\":\"12\"}");
+		Assert.True(Program.RunUntil(() => Scene.Held("metric-results/player1").Contains("12")));
+		s[0].Text = "x";
+		tool.UpdateAllSpeeches();
+		Assert.True(Program.RunUntil(() => s[0].Text == "again"));
+	}
+
+	[Fact]
 	public void GetOfSpeechServerLacksLogsAndChangesNothing()
 	{
 		EngineLoop.Reset();

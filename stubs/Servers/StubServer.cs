@@ -1,4 +1,4 @@
-// Stand-in for the game's outside servers on localhost: the speech database (under /Primers/)
+// Stand-in for the game's outside servers on localhost: the speech database (/Primers/NAME.json)
 // and the photo upload server (POST /photo_upload.php). Records are kept in memory.
 using System;
 using System.Collections.Generic;
@@ -68,8 +68,12 @@ namespace Servers
 		async Task Speech(HttpContext ctx)
 		{
 			var path = (string)ctx.Request.RouteValues["path"] ?? "";
-			if (path.EndsWith(".json"))
-				path = path.Substring(0, path.Length - 5);
+			if (path.EndsWith(".json") == false)
+			{
+				await Answer(ctx, 404, "{\"error\":\"no such resource\"}");
+				return;
+			}
+			path = path.Substring(0, path.Length - 5);
 			var method = ctx.Request.Method;
 			if (method == "POST" && ctx.Request.Query["x-http-method-override"] == "PATCH")
 				method = "PATCH";
