@@ -11,8 +11,9 @@ public static partial class Scene
 		manager.iconMap = Resources.Load<vgButtonIconMap>("ButtonIconMap");
 		go.AddComponent<vgPlayerInput>();
 		var h = go.AddComponent<vgInputHandler>();
-		h.lookStickCurveVertical = h.lookStickCurveHorizontal = h.stickCameraAccelerationScalarVertical = h.stickCameraAccelerationScalarHorizontal = h.stickinessByDistance =
+		h.lookStickCurveVertical = h.lookStickCurveHorizontal = h.stickinessByDistance =
 			new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 0.25f), new Keyframe(1, 1));
+		h.stickCameraAccelerationScalarVertical = h.stickCameraAccelerationScalarHorizontal = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 2));
 		h.enableMouseSmoothing = true;
 		h.mouseFrameBufferSize = 4;
 		h.verticalMouseSensitivity = h.horizontalMouseSensitivity = h.lookStickScalarVertical = h.lookStickScalarHorizontal = 1f;
@@ -49,6 +50,12 @@ public static partial class Program
 		Input.SetAxis("RightStickX", 0.8f);
 		InputFrames(1);
 		Say($"look 0.8,0.5 -> {vgPlayerInput.Instance.currentInputDevice}, camera {h.cameraVerticalInput:0.##},{h.cameraHorizontalInput:0.##}, no target x {h.filteredRoundStickInputHorizontal:0.##}");
+		Input.SetAxis("RightStickX", 0f);
+		Input.SetAxis("RightStickY", 1f);
+		InputFrames(100);
+		Say($"look stick pegged 2s -> camera {h.cameraHorizontalInput:0.##} (accelerated, inverted)");
+		Input.SetAxis("RightStickY", 0f);
+		Input.SetAxis("RightStickX", 0.8f);
 		h.gameObject.AddComponent<vgPlayerTargeting>().bestTarget = new GameObject("Target").transform;
 		InputFrames(50);
 		h.LookVerticalStick(0.5f);

@@ -230,10 +230,8 @@ public class vgInputHandler : vgMonoBehaviour
 			this.mouseSensitivity = PlayerPrefs.GetFloat( vgStatic.mouseSensitivityPlayerPrefKey, 0 );
 		if (PlayerPrefs.HasKey( vgStatic.enableMouseAccelPlayerPrefKey ) == true)
 			this.enableMouseAcceleration = (PlayerPrefs.GetInt( vgStatic.enableMouseAccelPlayerPrefKey, 0 ) == 1);
-		// The gamepad sensitivity preference overwrites both mouse sensitivity scalars, not the
-		// mouse sensitivity preference.
 		if (PlayerPrefs.HasKey( vgStatic.gamepadSensitivityPlayerPrefKey) == true)
-			this.verticalMouseSensitivity = this.horizontalMouseSensitivity = PlayerPrefs.GetFloat( vgStatic.gamepadSensitivityPlayerPrefKey, 0 );
+			this.lookStickScalarVertical = this.lookStickScalarHorizontal = PlayerPrefs.GetFloat( vgStatic.gamepadSensitivityPlayerPrefKey, 0 );
 	}
 
 	#endregion
@@ -427,35 +425,34 @@ public class vgInputHandler : vgMonoBehaviour
 
 		#region CameraInput
 
-		// This block runs even in cinematics and overwrites the camera axes set by the
-		// acceleration block above on controller input, so accelerated values do not survive to
-		// the end of this method.
-		switch (vgPlayerInput.Instance.currentInputDevice)
-		{			
-			case InputDevice.ControllerWarrior:
-			case InputDevice.ControllerMage:
-				// if barely moving, don't set them
-				if (vgMathUtil.Aprox( filteredRoundStickInputVertical, 0, 0.001f ))
-					stickInputThisFrame = 0f;
-				else
-					stickInputThisFrame = lookStickCurveVertical.Evaluate( Mathf.Abs( filteredRoundStickInputVertical ) ) * Mathf.Sign( filteredRoundStickInputVertical );
+		// This block runs only in cinematics, where the acceleration block above is skipped.
+		if (mIsInCinematic)
+			switch (vgPlayerInput.Instance.currentInputDevice)
+			{			
+				case InputDevice.ControllerWarrior:
+				case InputDevice.ControllerMage:
+					// if barely moving, don't set them
+					if (vgMathUtil.Aprox( filteredRoundStickInputVertical, 0, 0.001f ))
+						stickInputThisFrame = 0f;
+					else
+						stickInputThisFrame = lookStickCurveVertical.Evaluate( Mathf.Abs( filteredRoundStickInputVertical ) ) * Mathf.Sign( filteredRoundStickInputVertical );
 
-				cameraHorizontalInput = stickInputThisFrame;
+					cameraHorizontalInput = stickInputThisFrame;
 
-				// if barely moving, don't set them
-				if (vgMathUtil.Aprox( filteredRoundStickInputHorizontal, 0, 0.001f ))
-					stickInputThisFrame = 0.0f;
-				else
-					stickInputThisFrame = lookStickCurveHorizontal.Evaluate( Mathf.Abs( filteredRoundStickInputHorizontal ) ) * Mathf.Sign( filteredRoundStickInputHorizontal );
+					// if barely moving, don't set them
+					if (vgMathUtil.Aprox( filteredRoundStickInputHorizontal, 0, 0.001f ))
+						stickInputThisFrame = 0.0f;
+					else
+						stickInputThisFrame = lookStickCurveHorizontal.Evaluate( Mathf.Abs( filteredRoundStickInputHorizontal ) ) * Mathf.Sign( filteredRoundStickInputHorizontal );
 
-				cameraVerticalInput = stickInputThisFrame;
-				break;
+					cameraVerticalInput = stickInputThisFrame;
+					break;
 
-			case InputDevice.Keyboard:
-				cameraHorizontalInput = InputUtils.RoundInput( filteredRoundStickInputHorizontal, 0f, 0f, 0f );
-				this.cameraVerticalInput = InputUtils.RoundInput( 0f, filteredRoundStickInputVertical, 0f, 0f );
-				break;
-		}
+				case InputDevice.Keyboard:
+					cameraHorizontalInput = InputUtils.RoundInput( 0f, filteredRoundStickInputVertical, 0f, 0f );
+					this.cameraVerticalInput = InputUtils.RoundInput( filteredRoundStickInputHorizontal, 0f, 0f, 0f );
+					break;
+			}
 
 		#endregion CameraInput
 	}

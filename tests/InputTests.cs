@@ -26,8 +26,8 @@ public class InputTests
 		Input.SetAxis("LeftStickY", 0.6f);
 		Frames(1);
 		Assert.Equal(InputDevice.ControllerWarrior, vgPlayerInput.Instance.currentInputDevice);
-		Assert.Equal(0.25f, h.cameraHorizontalInput, 3);
-		Assert.Equal(0.7f, h.cameraVerticalInput, 3);
+		Assert.Equal(0.5f, h.cameraHorizontalInput, 3);
+		Assert.Equal(0.8f, h.cameraVerticalInput, 3);
 		Assert.Equal(0.6f, h.axes["Horizontal"], 3);
 		Assert.Equal(0f, h.axes["Vertical"]);
 	}
@@ -69,13 +69,22 @@ public class InputTests
 	}
 
 	[Fact]
-	public void InvertedYPreferenceFlipsVerticalLook()
+	public void PeggedStickLookIsInvertedAndAcceleratedCinematicKeyboardKeepsAxes()
 	{
 		EngineLoop.Reset();
 		PlayerPrefs.SetInt(vgStatic.invertLookYPlayerPrefKey, 1);
 		var h = Build();
-		h.LookVerticalStick(0.5f);
-		Assert.Equal(-0.5f, h.cameraHorizontalInput);
+		Input.SetAxis("RightStickY", 1f);
+		Frames(1);
+		Assert.Equal(-1f, h.cameraHorizontalInput, 3);
+		Frames(100);
+		Assert.Equal(-2f, h.cameraHorizontalInput, 3);
+		h.mIsInCinematic = true;
+		vgPlayerInput.Instance.currentInputDevice = InputDevice.Keyboard;
+		Input.SetAxis("RightStickY", 0.5f);
+		Frames(1);
+		Assert.Equal(0.5f, h.cameraHorizontalInput, 3);
+		Assert.Equal(0f, h.cameraVerticalInput, 3);
 	}
 
 	[Fact]
