@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public static partial class Scene
 {
-	public static vgRemapInputInUILabel BuildLabel(string key)
+	public static vgRemapInputInUILabel BuildLabel(string key, bool detectChange = false)
 	{
 		vgLocalizationManager.Instance.SetLanguage("English");
 		BuildInput();
@@ -15,6 +15,7 @@ public static partial class Scene
 		go.AddComponent<Text>().text = key;
 		var label = go.AddComponent<vgRemapInputInUILabel>();
 		label.baseString = key;
+		label.detectChange = detectChange;
 		label.keyBackingImage = Child(go, "KeyBacking").AddComponent<Image>();
 		go.SetActive(true);
 		return label;
@@ -47,6 +48,12 @@ public static partial class Program
 		Say($"look stick moved, {vgPlayerInput.Instance.currentInputDevice}: {Shown(label)}");
 		vgLocalizationManager.Instance.SetLanguage("French");
 		Say($"language French: {Shown(label)}");
+		EngineLoop.Reset();
+		label = Scene.BuildLabel("Press [Confirm] to continue", true);
+		EngineLoop.Frame(0.02f);
+		label.text.text = "Hold [Cancel] to skip";
+		EngineLoop.Frame(0.02f);
+		Say($"label that detects change, game sets \"Hold [Cancel] to skip\": {Shown(label)}");
 	}
 
 	public static void IconMapJob()

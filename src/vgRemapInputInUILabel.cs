@@ -56,9 +56,13 @@ public class vgRemapInputInUILabel : vgMonoBehaviour
 		{
 			string currentString = vgLocalizationManager.Instance.Load("ui", GetText());
 			// When detectChange is on, the label is only rewritten when its localized text no
-			// longer matches the last remapped value.
+			// longer matches the last remapped value; that new text becomes the base string.
 			if (currentString != remappedString)
+			{
+				baseString = currentString;
 				ConvertLabel();
+				remappedString = vgLocalizationManager.Instance.Load("ui", GetText());
+			}
 		}
 		else if (String.IsNullOrEmpty(baseString) == false)
 		{

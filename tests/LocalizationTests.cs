@@ -22,6 +22,19 @@ public class LocalizationTests
 	}
 
 	[Fact]
+	public void LabelThatDetectsChangeRemapsTextTheGameSets()
+	{
+		EngineLoop.Reset();
+		var label = Scene.BuildLabel("Press [Confirm] to continue", true);
+		EngineLoop.Frame(0.02f);
+		label.text.text = "Hold [Cancel] to skip";
+		EngineLoop.Frame(0.02f);
+		Assert.Equal("Hold escape to skip", label.text.text);
+		Assert.Equal("Hold [Cancel] to skip", label.baseString);
+		Assert.Equal("Hold escape to skip", label.remappedString);
+	}
+
+	[Fact]
 	public void DumpHoldsBindingsAndMenuTexts()
 	{
 		EngineLoop.Reset();
