@@ -123,6 +123,7 @@ public class vgPhotoUploader : vgMonoBehaviour
             vgPhotoUploader.RaisePhotoRollCreated(false, www.error, null);
         }
 #endif
+        www.Dispose();
     }
 
     public void UploadPhotos()
@@ -247,6 +248,7 @@ public class vgPhotoUploader : vgMonoBehaviour
         }
 
         isUploading = false;
+        uploadStage = PhotoUploadStage.Idle;
         RaisePhotosUploaded(successUploadingAll, successUploadingAll ? "Ok" : null);
     }
 
