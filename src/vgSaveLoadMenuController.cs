@@ -82,6 +82,8 @@ public class vgSaveLoadMenuController : vgMonoBehaviour
 		{
 			LoadGameHeader.SetActive(vgEventSystemHandler.Instance.inSaveGameScreen);
 			NewGameHeader.SetActive(!vgEventSystemHandler.Instance.inSaveGameScreen);
+			NewFreeRoamHeader.SetActive(false);
+			NewCommentaryHeader.SetActive(false);
 		}
 
 		// Player input stays off while the menu is open and is turned back on in OnDisable.
