@@ -78,7 +78,7 @@ public class vgResolutionListController : vgMonoBehaviour
 		Debug.Log(resolutions.Length);
 		foreach (Resolution resolution in resolutions)
 		{
-			GameObject newResolutionButton = GameObject.Instantiate(buttonTemplate) as GameObject;
+			GameObject newResolutionButton = GameObject.Instantiate(buttonTemplate);
 			newResolutionButton.transform.SetParent(listParent.transform, false);
 			newResolutionButton.SetActive(true);
 

@@ -185,11 +185,11 @@ public class vgSaveLoadMenuController : vgMonoBehaviour
 
 	public Button AddSlot(GameObject templatePrefab, vgSaveGameHandle save)
 	{
-		GameObject newSaveGameHandle = GameObject.Instantiate(templatePrefab) as GameObject;
-		newSaveGameHandle.transform.SetParent(saveListParent.transform, false);
-		newSaveGameHandle.SetActive(true);
+		GameObject newSlot = GameObject.Instantiate(templatePrefab);
+		newSlot.transform.SetParent(saveListParent.transform, false);
+		newSlot.SetActive(true);
 
-		vgSaveLoadSlotController saveLoadSlot = newSaveGameHandle.GetComponent<vgSaveLoadSlotController>();
+		vgSaveLoadSlotController saveLoadSlot = newSlot.GetComponent<vgSaveLoadSlotController>();
 		saveLoadSlot.saveHandle = save;
 		saveLoadSlot.saveLoadController = this;
 
@@ -207,7 +207,6 @@ public class vgSaveLoadMenuController : vgMonoBehaviour
 
 	public void CreateNewSave(vgSaveGameHandle handle)
 	{
-		var target = handle;
 		// The "new" queue is always replaced with an empty list, whether or not it already exists.
 		if (!vgSaveManager.Instance.queuedSaveDatas.ContainsKey("new"))
 		{
@@ -216,16 +215,16 @@ public class vgSaveLoadMenuController : vgMonoBehaviour
 		else
 			vgSaveManager.Instance.queuedSaveDatas["new"] = new List<vgSaveRuntimeData>();
 
-		vgMissionManager.Instance.currentMission = vgMissionManager.Instance.missions[target.mission];
-		vgGameManager.Instance.currentMission = vgGameManager.Instance.missions[target.mission];
-		vgGameManager.Instance.difficulty = target.difficulty;
-		vgGameManager.Instance.currentChallenge = target.challenge;
+		vgMissionManager.Instance.currentMission = vgMissionManager.Instance.missions[handle.mission];
+		vgGameManager.Instance.currentMission = vgGameManager.Instance.missions[handle.mission];
+		vgGameManager.Instance.difficulty = handle.difficulty;
+		vgGameManager.Instance.currentChallenge = handle.challenge;
 
 		// Both branches clear the autosave data; only a manual save records itself as the last
 		// manual save used.
-		if (target.id != vgGlobals.AUTO_SAVE_NAME)
+		if (handle.id != vgGlobals.AUTO_SAVE_NAME)
 		{
-			vgGlobals.lastManualSaveUsed = target.id;
+			vgGlobals.lastManualSaveUsed = handle.id;
 			vgGameManager.Instance.metaData.autoSaveData.saveData = null;
 		}
 		else
@@ -316,8 +315,7 @@ public class vgSaveLoadMenuController : vgMonoBehaviour
 		//create a new SaveRuntimeData to uses as the current file
 		vgSaveManager.Instance.metaData.saves[pendingFileToLoad.saveId].saveRuntimeData = new vgSaveRuntimeData();
 
-		var copyHandle = vgSaveManager.Instance.metaData.saves[pendingFileToLoad.saveId];
-		var target = copyHandle;
+		var target = vgSaveManager.Instance.metaData.saves[pendingFileToLoad.saveId];
 		if (!vgSaveManager.Instance.queuedSaveDatas.ContainsKey("new"))
 		{   
 			vgSaveManager.Instance.queuedSaveDatas.Add("new", new List<vgSaveRuntimeData>());
