@@ -128,13 +128,13 @@ public class vgSpeechDatabaseRequest
     {
 		#if UNITY_EDITOR
 		
-		string nsids = newSpeechID.ToString();
-		if( vgSpeechLibrary.TryToRenameSpeech(speech.speechName, nsids, false) == false ) // Only rename the files if necessary.
+		string newSpeechName = newSpeechID.ToString();
+		if( vgSpeechLibrary.TryToRenameSpeech(speech.speechName, newSpeechName, false) == false ) // Only rename the files if necessary.
 		{
 			vgDebug.LogWarningFormat( "Could not find old speech {0} to rename", speech.speechName );
 		}
 				
-		speech.speechName = nsids;
+		speech.speechName = newSpeechName;
 		speech.Save();
 		
 		UpdateSpeechInEditor();
