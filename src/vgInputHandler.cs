@@ -186,8 +186,7 @@ public class vgInputHandler : vgMonoBehaviour
 	{
 		get
 		{
-			float retVal = Mathf.Lerp( this.minMouseSensitivity, this.maxMouseSensitivity, this.mouseSensitivityInterpolator );
-			return retVal;
+			return Mathf.Lerp( this.minMouseSensitivity, this.maxMouseSensitivity, this.mouseSensitivityInterpolator );
 		}
 
 		set

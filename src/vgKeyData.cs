@@ -126,7 +126,7 @@ public class vgKeyCodeToVirtualKey
 		{
 			for (int i = 0; i < aliases.Count; ++i)
 			{
-				if ((virtualKeyName == aliases[i]))
+				if (virtualKeyName == aliases[i])
 					return true;
 			}
 		}

@@ -188,7 +188,7 @@ public class vgPhotoUploader : vgMonoBehaviour
         {
             if (currentWebResult != null)
             {
-                percentDone += (currentWebResult.uploadProgress / (float)numTotalUploads);
+                percentDone += (currentWebResult.uploadProgress / numTotalUploads);
             }
         }
 
